@@ -11,6 +11,12 @@ namespace OA.Common
     /// </summary>
     public class FileHelper
     {
+        static FileHelper()
+        {
+            // GB2312, the default text encoding here, is served by the code-pages provider.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         /// <summary>
         /// 获取文件扩展名
         /// </summary>

@@ -1,0 +1,11 @@
+namespace OA.Common.Profile
+{
+    /// <summary>
+    /// What a profile's Changing and Changed events report.
+    /// </summary>
+    internal enum ProfileChangeType
+    {
+        Other,
+        SetValue
+    }
+}
