@@ -63,8 +63,9 @@ namespace OA.Common.Tests
             string path = PathOf("profile.xml");
             Xml profile = new Xml(path);
             string seen = "";
+            EventHandler<ProfileChangeArgs> record = (sender, e) => seen += e.ChangeType + ":" + e.Entry + ";";
             profile.Changing += (sender, e) => e.Cancel = true;
-            profile.Changed += (sender, e) => seen += e.ChangeType + ":" + e.Entry + ";";
+            profile.Changed += record;
 
             profile.Encoding = Encoding.Unicode;
             profile.SetValue("db", "host", "server");
@@ -72,7 +73,7 @@ namespace OA.Common.Tests
             Assert.False(File.Exists(path));
 
             profile = new Xml(profile);
-            profile.Changed += (sender, e) => seen += e.ChangeType + ":" + e.Entry + ";";
+            profile.Changed += record;
             profile.Encoding = Encoding.Unicode;
             profile.SetValue("db", "host", "server");
             Assert.Equal("Other:Encoding;SetValue:host;", seen);

@@ -31,7 +31,7 @@ namespace OA.Common.Profile
                 return;
             }
 
-            // A missing file, or a buffer over one, starts a new document.
+            // A missing file gets a new document; a buffer over one gets its root added in place.
             XmlDocument doc = GetXmlDocument() ?? new XmlDocument();
             if (doc.DocumentElement == null)
             {
