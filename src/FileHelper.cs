@@ -176,7 +176,7 @@ namespace OA.Common
             // MB file adds an empty third chunk. FileMode.Open throws if the file is missing.
             int Maxlee = 1024 * 1024; //1M
             long length = 0;
-            FileStream stream = new FileStream(path, FileMode.Open);
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(stream);
             long size = stream.Length;
             List<byte> datas = new List<byte>();
@@ -322,7 +322,7 @@ namespace OA.Common
         {
             try
             {
-                FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
+                FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 MD5 md5 = new MD5CryptoServiceProvider();
                 byte[] retVal = md5.ComputeHash(file);
                 file.Close();

@@ -46,6 +46,9 @@ namespace OA.Common.Tests
 
             Assert.True(FileHelper.WriteDatas(path, datas));
             Assert.Equal(datas, FileHelper.ReadDatas(path));
+            File.SetAttributes(path, FileAttributes.ReadOnly);
+            Assert.Equal(datas, FileHelper.ReadDatas(path));
+            File.SetAttributes(path, FileAttributes.Normal);
             Assert.False(FileHelper.WriteDatas(path, null));
         }
 
@@ -97,6 +100,7 @@ namespace OA.Common.Tests
         {
             string path = PathOf("md5.txt");
             File.WriteAllText(path, "abc");
+            File.SetAttributes(path, FileAttributes.ReadOnly);
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", FileHelper.GetMD5HashFromFile(path));
 
             Exception ex = Assert.Throws<Exception>(() => FileHelper.GetMD5HashFromFile(PathOf("missing.txt")));
