@@ -174,7 +174,7 @@ namespace OA.Common
             // Reads in 1 MB chunks, sizing the last chunk to the bytes left. A 2.5 MB file takes 1
             // MB, 1 MB, then 0.5 MB, after which length passes size and the loop ends. An exact 2
             // MB file adds an empty third chunk. FileMode.Open throws if the file is missing.
-            int Maxlee = 1024 * 1024; //1M
+            int chunkSize = 1024 * 1024; //1M
             long length = 0;
             FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(stream);
@@ -183,18 +183,18 @@ namespace OA.Common
             while (length <= size)
             {
                 byte[] buffer;
-                if (length + Maxlee > size)
+                if (length + chunkSize > size)
                 {
                     buffer = new byte[Convert.ToInt64(size - length)];
                     br.Read(buffer, 0, Convert.ToInt32(size - length));
                 }
                 else
                 {
-                    buffer = new byte[Maxlee];
-                    br.Read(buffer, 0, Maxlee);
+                    buffer = new byte[chunkSize];
+                    br.Read(buffer, 0, chunkSize);
                 }
                 datas.AddRange(buffer);
-                length = length + Maxlee;
+                length = length + chunkSize;
             }
             br.Close();
             stream.Close();
