@@ -185,7 +185,7 @@ namespace OA.Common
                 byte[] buffer;
                 if (length + chunkSize > size)
                 {
-                    buffer = new byte[Convert.ToInt64(size - length)];
+                    buffer = new byte[size - length];
                     br.Read(buffer, 0, Convert.ToInt32(size - length));
                 }
                 else
@@ -292,25 +292,22 @@ namespace OA.Common
                 // Thresholds are powers of 1024. For example, 1536 bytes gives "1.50KB" and
                 // 3,145,728 bytes gives "3.00MB". Under 1024 bytes the raw count is printed with
                 // no decimals.
-                decimal length = (decimal)(new FileInfo(path)).Length;
+                decimal length = new FileInfo(path).Length;
                 if (length < (1024))
                 {
                     return length.ToString() + "B";
                 }
                 else if (length < (1024 * 1024))
                 {
-                    decimal Tmp = Convert.ToDecimal(length / 1024); //KB
-                    return Tmp.ToString("0.00") + "KB";
+                    return (length / 1024).ToString("0.00") + "KB";
                 }
                 else if (length < (1024 * 1024 * 1024))
                 {
-                    decimal Tmp = Convert.ToDecimal(length / 1024 / 1024); //MB
-                    return Tmp.ToString("0.00") + "MB";
+                    return (length / 1024 / 1024).ToString("0.00") + "MB";
                 }
                 else
                 {
-                    decimal Tmp = Convert.ToDecimal(length / 1024 / 1024 / 1024); //GB
-                    return Tmp.ToString("0.00") + "GB";
+                    return (length / 1024 / 1024 / 1024).ToString("0.00") + "GB";
                 }
             }
         }
